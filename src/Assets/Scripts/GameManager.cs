@@ -55,7 +55,7 @@ public class GameManager : MonoBehaviour
         {
             
             time += Time.deltaTime;
-            timer.text = ((Mathf.Round(time*100)*0.01f)).ToString();
+            timer.text = ((Mathf.Round(time*100)/100)).ToString();
         }
     }
 
@@ -116,7 +116,7 @@ public class GameManager : MonoBehaviour
             LevelCompleteUI.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = "Game Completed!";
             LevelCompleteUI.transform.GetChild(2).gameObject.SetActive(false);
             LevelCompleteUI.transform.GetChild(1).gameObject.SetActive(true);
-            LevelCompleteUI.transform.GetChild(1).gameObject.GetComponent<TextMeshProUGUI>().text = "Final Time: " + ((Mathf.Round(time*100)*0.01f)).ToString();
+            LevelCompleteUI.transform.GetChild(1).gameObject.GetComponent<TextMeshProUGUI>().text = "Final Time: " + ((Mathf.Round(time*100)/100)).ToString();
 
         }
 

@@ -1,0 +1,128 @@
+using UnityEngine;
+using Xunit;
+
+// The engine is one static world: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test loads the example's scenes, clicks and holds keys as a player would, and reads the game's own objects.
+public class Jobs
+{
+    static GameManager Play()
+    {
+        Scenes.Register();
+        Program.Run("play");
+        return Scenes.Manager;
+    }
+
+    static Rigidbody2D Body(GameManager gm) => gm.playerObject.GetComponent<Rigidbody2D>();
+
+    static string[] Edges(GameManager gm) => gm.Loops.Select(e => e.name + " "
+        + (e.transform.GetChild(0).GetComponent<SpriteRenderer>().color == gm.blueColor ? "blue" : "orange")).ToArray();
+
+    [Fact]
+    public void PlayLoadsTheGameAndMainMenuOnTheCompleteScreenLoadsTheMenu()
+    {
+        Play();
+        Assert.Equal(1, Host.scene);
+        Program.Run("menu");
+        Assert.Equal(1, Host.scene);
+        Program.Run("d 14");
+        Program.Run("e");
+        Program.Run("menu");
+        Assert.Equal(0, Host.scene);
+    }
+
+    [Fact]
+    public void LevelStartsWithThePlayerAtItsSpawnAndColouredEdges()
+    {
+        var gm = Play();
+        Assert.Equal("Level 1", gm.levelUI.text);
+        Assert.Equal(-3, gm.playerObject.transform.position.x);
+        Assert.Equal(-6, gm.playerObject.transform.position.y, 3);
+        Assert.Equal(new[] { "Left blue", "Right blue", "Top orange", "Down orange" }, Edges(gm));
+    }
+
+    [Fact]
+    public void TimerCountsInTwoDecimalsAndStopsWhenTheLevelIsComplete()
+    {
+        var gm = Play();
+        Program.Run("11");
+        Assert.Equal("0.24", gm.timer.text);
+        Program.Run("d 14");
+        Program.Run("e");
+        string stopped = gm.timer.text;
+        Program.Run("10");
+        Assert.Equal(stopped, gm.timer.text);
+    }
+
+    [Fact]
+    public void WalkAcceleratesToTheCapStopsOnReleaseAndIsReversedUpsideDown()
+    {
+        var gm = Play();
+        var animator = gm.playerObject.GetComponent<Animator>();
+        var sprite = gm.playerObject.GetComponent<SpriteRenderer>();
+        for (int i = 0; i < 6; i++) Host.Step("d");
+        Assert.Equal(20, Body(gm).velocity.x);
+        Assert.True(gm.playerObject.transform.position.x > -2);
+        Assert.True(animator.GetBool("Walking") && !sprite.flipX);
+        Host.Step();
+        Assert.Equal(0, Body(gm).velocity.x);
+        Assert.True(animator.GetBool("IsGrounded") && !animator.GetBool("Walking"));
+        Host.Step("a");
+        Assert.True(Body(gm).velocity.x < 0 && sprite.flipX);
+        Host.Step();
+        gm.playerObject.transform.localEulerAngles = new Vector3(0, 0, 180);
+        Host.Step("d");
+        Assert.True(Body(gm).velocity.x < 0);
+    }
+
+    [Fact]
+    public void JumpLiftsFromTheFloorOnlyAndTheAirAcceleratesHalfAsFast()
+    {
+        var gm = Play();
+        Host.Step("space");
+        Assert.True(Body(gm).velocity.y > 4.5f);
+        Host.Step();
+        Host.Step("d");
+        Assert.Equal(3.2f, Body(gm).velocity.x, 3);
+        Host.Step();
+        Host.Step("space");
+        Assert.True(Body(gm).velocity.y < 4.1f);
+        Program.Run("60");
+        Assert.Equal(-6, gm.playerObject.transform.position.y, 3);
+    }
+
+    [Fact]
+    public void InteractAtTheExitCompletesTheLevelAndTheLastCompletesTheGame()
+    {
+        var gm = Play();
+        var screen = gm.LevelCompleteUI.transform;
+        Program.Run("e");
+        Assert.False(gm.LevelCompleteUI.activeSelf);
+        Program.Run("d 14");
+        Program.Run("e");
+        Assert.True(gm.LevelCompleteUI.activeSelf && !gm.IngameUI.activeSelf);
+        Program.Run("next");
+        Assert.Equal("Level 2", gm.levelUI.text);
+        Assert.False(gm.LevelCompleteUI.activeSelf);
+        Program.Run("d 13");
+        Program.Run("e");
+        Assert.Equal("Game Completed!", screen.GetChild(0).GetComponent<TMPro.TextMeshProUGUI>().text);
+        Assert.Equal("Final Time: " + gm.timer.text, screen.GetChild(1).GetComponent<TMPro.TextMeshProUGUI>().text);
+        Assert.False(screen.GetChild(2).gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void RestartResetsTheRotationsAndRebuildsTheLevelWithThePlayerAtItsSpawn()
+    {
+        var gm = Play();
+        var edges = gm.Loops;
+        Program.Run("d 5");
+        gm.room.transform.localEulerAngles = gm.playerObject.transform.localEulerAngles = new Vector3(0, 0, 90);
+        Program.Run("r");
+        Assert.False(edges[0]);
+        Assert.True(gm.Loops[0]);
+        Assert.Equal(-3, gm.playerObject.transform.position.x);
+        Assert.Equal(0, gm.room.transform.localEulerAngles.z + gm.playerObject.transform.localEulerAngles.z);
+    }
+}
