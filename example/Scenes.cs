@@ -48,11 +48,15 @@ public static class Scenes
         gm.levelList = new List<GameObject> { Level1(gm), Level2(gm) };
     }
 
-    // The room is 16 by 16 around the origin; the floor's top is at y = -6.5.
+    // The room is 16 by 16 around the origin; the floor's top is at y = -6.5. Level 1's floor has a hole
+    // (x 4 to 6) over the Down edge; a body falling through it comes in at the Top and lands on the ledge.
     static GameObject Level1(GameManager gm)
     {
         var level = Level("Level1", gm, -3, 3);
-        Solid("Floor", level, 0, -7, 16, 1);
+        Solid("Floor", level, -2, -7, 12, 1);
+        Solid("Floor", level, 7, -7, 2, 1);
+        Solid("Ledge", level, 5, 2, 2, 1);
+        Box(level, 5, 3);
         return level;
     }
 
@@ -87,6 +91,14 @@ public static class Scenes
         edge.AddComponent<HandleLoop>().gameManager = gm;
         Make("Colour", edge, 0, 0).AddComponent<SpriteRenderer>();
         return edge;
+    }
+
+    static GameObject Box(GameObject level, float x, float y)
+    {
+        var box = Solid("Box", level, x, y, 1, 1);
+        box.tag = "Loopable";
+        box.AddComponent<Rigidbody2D>();
+        return box;
     }
 
     static GameObject Solid(string name, GameObject level, float x, float y, float width, float height)

@@ -125,4 +125,61 @@ public class Jobs
         Assert.Equal(-3, gm.playerObject.transform.position.x);
         Assert.Equal(0, gm.room.transform.localEulerAngles.z + gm.playerObject.transform.localEulerAngles.z);
     }
+
+    [Fact]
+    public void WalkingIntoTheLeftEdgeComesOutInsideTheRightEdgeAndWalksOn()
+    {
+        var player = Play().playerObject.transform;
+        for (int i = 0; i < 20 && player.position.x < 0; i++) Host.Step("a");
+        Assert.Equal(7.25f, player.position.x);
+        Assert.Equal(-6, player.position.y, 2);
+        Assert.True(player.GetComponent<Rigidbody2D>().velocity.x < 0);
+        Program.Run("a 5");
+        Assert.True(player.position.x < 6);
+        Assert.Equal(-6, player.position.y, 1);
+    }
+
+    [Fact]
+    public void ABoxFallingIntoTheDownEdgeComesOutAtItsPairAndKeyPSwapsRightAndDown()
+    {
+        var gm = Play();
+        var box = GameObject.Find("Box");
+        var body = box.GetComponent<Rigidbody2D>();
+        void Drop()
+        {
+            box.transform.position = new Vector3(5, -6, 0);
+            body.velocity = Vector2.zero;
+            for (int i = 0; i < 40 && box.transform.position.y < 0; i++) Host.Step();
+        }
+        Drop();
+        Assert.Equal(new Vector3(5, 7.25f, 0), box.transform.position);
+        Assert.True(body.velocity.y < 0);
+        Program.Run("p");
+        Assert.Equal(new[] { "Left", "Down", "Top", "Right" }, gm.Loops.Select(e => e.name));
+        Assert.Equal(gm.blueColor, gm.Loops[1].transform.GetChild(0).GetComponent<SpriteRenderer>().color);
+        Assert.Equal(gm.orangeColor, gm.Loops[3].transform.GetChild(0).GetComponent<SpriteRenderer>().color);
+        Drop();
+        Assert.Equal(new Vector3(-7.25f, 5, 0), box.transform.position);
+        Assert.True(body.velocity.x > 0);
+        Program.Run("p");
+        Assert.Equal(new[] { "Left", "Right", "Top", "Down" }, gm.Loops.Select(e => e.name));
+    }
+
+    [Fact]
+    public void NothingIsMovedWhenTheLandingPointIsInTheGround()
+    {
+        var player = Play().playerObject.transform;
+        Program.Run("p");
+        Program.Run("a 14");
+        Assert.True(player.position.x < -7);
+    }
+
+    [Fact]
+    public void ChangeSpriteNamesNamesEachEdgeByItsPosition()
+    {
+        var gm = Play();
+        gm.room.transform.localEulerAngles = new Vector3(0, 0, 90);
+        gm.ChangeSpriteNames();
+        Assert.Equal(new[] { "Down", "Top", "Left", "Right" }, gm.Loops.Select(e => e.name));
+    }
 }
