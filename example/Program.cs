@@ -46,7 +46,7 @@ public static class Program
         var player = gm.playerObject.transform;
         var velocity = gm.playerObject.GetComponent<Rigidbody2D>().velocity;
         string line = $"game: {gm.levelUI.text}, time {gm.timer.text}, player ({player.position.x:0.00}, {player.position.y:0.00})"
-            + $" velocity ({velocity.x:0.00}, {velocity.y:0.00}) angle {player.localEulerAngles.z}";
+            + $" velocity ({velocity.x:0.00}, {velocity.y:0.00}) angle {player.localEulerAngles.z}, room angle {gm.room.transform.localEulerAngles.z}";
         if (gm.Loops.Count == 4 && gm.Loops[0])
             line += ", edges " + string.Join(" ", gm.Loops.Select(e => e.name + " " + (e.transform.GetChild(0).GetComponent<SpriteRenderer>().color == gm.blueColor ? "blue" : "orange")));
         if (gm.LevelCompleteUI.activeSelf)

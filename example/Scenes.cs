@@ -60,10 +60,32 @@ public static class Scenes
         return level;
     }
 
+    // Level 2: walking left from the spawn reaches the gravity switch (180); the conveyor pushes the box
+    // left over the button to the wall; the platform goes back and forth up in the room; a ceiling.
     static GameObject Level2(GameManager gm)
     {
         var level = Level("Level2", gm, 1, 6);
-        Solid("Floor", level, 0, -7, 16, 1);
+        Solid("Ceiling", level, 0, 7, 16, 1);
+        Solid("Floor", level, -6.5f, -7, 3, 1);
+        Solid("Floor", level, 2, -7, 12, 1);
+        Solid("Wall", level, -7, -6, 1, 1);
+        var button = Solid("Button", level, -4.5f, -7, 1, 1).AddComponent<buttonscript>();
+        button.gameManager = gm;
+        button.inbutton = new Sprite { name = "inbutton" };
+        button.GetComponent<SpriteRenderer>().sprite = button.outbutton = new Sprite { name = "outbutton" };
+        Host.Set(button, "Teleport1", "Right");
+        Host.Set(button, "Teleport2", "Top");
+        var conveyor = Trigger("Conveyor", level, -3, -6, 2, 1).AddComponent<ConveyorScript>();
+        conveyor.direction = ConveyorScript.Direction.Left;
+        conveyor.conveyorSpeed = 5;
+        Box(level, -2.5f, -6);
+        var block = Trigger("Switch_Gravity", level, -1, -6).AddComponent<Switch_Gravity>();
+        block.manager = gm;
+        block.gravityDegrees = 180;
+        var platform = Solid("Platform", level, 0, 2, 2, 0.5f).AddComponent<movingobject>();
+        platform.PosA = Make("PosA", level, -3, 2).transform;
+        platform.PosB = Make("PosB", level, 3, 2).transform;
+        platform.speed = 3;
         return level;
     }
 
@@ -74,7 +96,7 @@ public static class Scenes
         level.SetActive(false);
         var data = level.AddComponent<Level_Data>();
         data.spawnPosition = Make("Spawn", level, spawnX, -6).transform;
-        Make("Exit", level, exitX, -6).AddComponent<Collider2D>().isTrigger = true;
+        Trigger("Exit", level, exitX, -6);
         data.loopSetup = new List<GameObject>
         {
             Edge("Left", level, gm, -8, 0, 1, 14), Edge("Right", level, gm, 8, 0, 1, 14),
@@ -85,9 +107,7 @@ public static class Scenes
 
     static GameObject Edge(string name, GameObject level, GameManager gm, float x, float y, float width, float height)
     {
-        var edge = Make(name, level, x, y, width, height);
-        edge.AddComponent<SpriteRenderer>();
-        edge.AddComponent<Collider2D>().isTrigger = true;
+        var edge = Trigger(name, level, x, y, width, height);
         edge.AddComponent<HandleLoop>().gameManager = gm;
         Make("Colour", edge, 0, 0).AddComponent<SpriteRenderer>();
         return edge;
@@ -99,6 +119,14 @@ public static class Scenes
         box.tag = "Loopable";
         box.AddComponent<Rigidbody2D>();
         return box;
+    }
+
+    static GameObject Trigger(string name, GameObject level, float x, float y, float width = 1, float height = 1)
+    {
+        var trigger = Make(name, level, x, y, width, height);
+        trigger.AddComponent<SpriteRenderer>();
+        trigger.AddComponent<Collider2D>().isTrigger = true;
+        return trigger;
     }
 
     static GameObject Solid(string name, GameObject level, float x, float y, float width, float height)

@@ -155,9 +155,7 @@ public class Jobs
         Assert.Equal(new Vector3(5, 7.25f, 0), box.transform.position);
         Assert.True(body.velocity.y < 0);
         Program.Run("p");
-        Assert.Equal(new[] { "Left", "Down", "Top", "Right" }, gm.Loops.Select(e => e.name));
-        Assert.Equal(gm.blueColor, gm.Loops[1].transform.GetChild(0).GetComponent<SpriteRenderer>().color);
-        Assert.Equal(gm.orangeColor, gm.Loops[3].transform.GetChild(0).GetComponent<SpriteRenderer>().color);
+        Assert.Equal(new[] { "Left blue", "Down blue", "Top orange", "Right orange" }, Edges(gm));
         Drop();
         Assert.Equal(new Vector3(-7.25f, 5, 0), box.transform.position);
         Assert.True(body.velocity.x > 0);
@@ -181,5 +179,67 @@ public class Jobs
         gm.room.transform.localEulerAngles = new Vector3(0, 0, 90);
         gm.ChangeSpriteNames();
         Assert.Equal(new[] { "Down", "Top", "Left", "Right" }, gm.Loops.Select(e => e.name));
+    }
+
+    static GameManager Level2()
+    {
+        var gm = Play();
+        Program.Run("d 14");
+        Program.Run("e");
+        Program.Run("next");
+        return gm;
+    }
+
+    [Fact]
+    public void TheGravitySwitchTurnsRoomAndPlayerButNotWhenThePlayerIsTurnedSoAlready()
+    {
+        var gm = Level2();
+        var player = gm.playerObject.transform;
+        Program.Run("a 4");
+        Assert.Equal(180, gm.room.transform.localEulerAngles.z);
+        Assert.Equal(180, player.localEulerAngles.z);
+        player.position = GameObject.Find("Switch_Gravity").transform.position;
+        Body(gm).velocity = new Vector2(0, -3);
+        Host.Step();
+        Assert.True(Body(gm).velocity.y < -3);
+    }
+
+    [Fact]
+    public void SwitchingGravityBy90AndBackRepairsTheEdges()
+    {
+        var gm = Level2();
+        gm.SwitchGravity(90);
+        Assert.Equal(270, gm.playerObject.transform.localEulerAngles.z);
+        Assert.Equal(new[] { "Top blue", "Down blue", "Right orange", "Left orange" }, Edges(gm));
+        gm.SwitchGravity(-90);
+        Assert.Equal(270, gm.room.transform.localEulerAngles.z);
+        Assert.Equal(new[] { "Left blue", "Right blue", "Top orange", "Down orange" }, Edges(gm));
+    }
+
+    [Fact]
+    public void TheConveyorPushesTheBoxOverTheButtonWhichSwapsItsEdgesWhileTheBoxIsOnIt()
+    {
+        var gm = Level2();
+        var box = GameObject.Find("Box").GetComponent<Rigidbody2D>();
+        var button = GameObject.Find("Button").GetComponent<SpriteRenderer>();
+        Program.Run("10");
+        Assert.Equal(-1, box.velocity.x, 3);
+        Program.Run("30");
+        Assert.Equal("inbutton", button.sprite.name);
+        Assert.Equal(new[] { "Left blue", "Top blue", "Right orange", "Down orange" }, Edges(gm));
+        Program.Run("30");
+        Assert.Equal("outbutton", button.sprite.name);
+        Assert.Equal(new[] { "Left blue", "Right blue", "Top orange", "Down orange" }, Edges(gm));
+    }
+
+    [Fact]
+    public void TheMovingPlatformGoesToPosAThenToPosB()
+    {
+        Level2();
+        var platform = GameObject.Find("Platform").transform;
+        Program.Run("49");
+        Assert.True(platform.position.x < -2.8f);
+        Program.Run("90");
+        Assert.True(platform.position.x > 2);
     }
 }

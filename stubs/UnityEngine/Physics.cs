@@ -51,25 +51,32 @@ namespace UnityEngine
         internal static void Simulate()
         {
             var colliders = Colliders();
-            var now = new HashSet<(Collider2D a, Collider2D b, bool trigger)>();
-            foreach (var body in Host.objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody2D>()).Where(b => b).ToList())
+            var bodies = Host.objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody2D>()).Where(b => b).ToList();
+            foreach (var body in bodies)
             {
                 body.velocity += gravity * Time.deltaTime;
                 body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
                 var own = body.GetComponent<Collider2D>();
-                if (!colliders.Contains(own)) continue;
-                foreach (var other in colliders.Where(c => c.gameObject != body.gameObject))
+                if (!colliders.Contains(own) || own.isTrigger) continue;
+                foreach (var other in colliders.Where(c => c.gameObject != body.gameObject && !c.isTrigger))
                 {
                     var (x, y) = Overlap(own.bounds, other.bounds);
                     if (x <= 0 || y <= 0) continue;
-                    bool trigger = own.isTrigger || other.isTrigger;
-                    now.Add(own.id < other.id ? (own, other, trigger) : (other, own, trigger));
-                    if (trigger) continue;
                     bool toLeft = own.bounds.center.x < other.bounds.center.x, below = own.bounds.center.y < other.bounds.center.y;
                     if (x < y) { body.transform.position += new Vector3(toLeft ? -x : x, 0, 0); body.velocity.x = 0; }
                     else { body.transform.position += new Vector3(0, below ? -y : y, 0); body.velocity.y = 0; }
                 }
             }
+            // A trigger pair overlaps; a solid pair also when it touches, as a body resting on it does.
+            var now = new HashSet<(Collider2D a, Collider2D b, bool trigger)>();
+            foreach (var own in bodies.Select(b => b.GetComponent<Collider2D>()).Where(colliders.Contains))
+                foreach (var other in colliders.Where(c => c.gameObject != own.gameObject))
+                {
+                    var (x, y) = Overlap(own.bounds, other.bounds);
+                    bool trigger = own.isTrigger || other.isTrigger;
+                    if (trigger ? x > 0 && y > 0 : x > -0.001f && y > -0.001f && Math.Max(x, y) > 0)
+                        now.Add(own.id < other.id ? (own, other, trigger) : (other, own, trigger));
+                }
             foreach (var p in pairs.Where(p => !now.Contains(p))) Send(p, "Exit");
             foreach (var p in now) Send(p, pairs.Contains(p) ? "Stay" : "Enter");
             pairs = now;
