@@ -38,8 +38,8 @@ namespace UnityEngine
 
         public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask)
         {
-            Vector2 end = origin + direction * distance, half = size * 0.5f;
-            var swept = new Bounds((origin + end) * 0.5f, new Vector2(Math.Abs(end.x - origin.x), Math.Abs(end.y - origin.y)) + half * 2);
+            Vector2 end = origin + direction * distance;
+            var swept = new Bounds((origin + end) * 0.5f, new Vector2(Math.Abs(end.x - origin.x), Math.Abs(end.y - origin.y)) + size);
             return new RaycastHit2D { collider = Colliders().FirstOrDefault(c => InMask(c, layerMask) && Overlap(c.bounds, swept) is ( > 0, > 0)) };
         }
 
@@ -60,11 +60,11 @@ namespace UnityEngine
                 if (!colliders.Contains(own) || own.isTrigger) continue;
                 foreach (var other in colliders.Where(c => c.gameObject != body.gameObject && !c.isTrigger))
                 {
-                    var (x, y) = Overlap(own.bounds, other.bounds);
+                    Bounds a = own.bounds, b = other.bounds;
+                    var (x, y) = Overlap(a, b);
                     if (x <= 0 || y <= 0) continue;
-                    bool toLeft = own.bounds.center.x < other.bounds.center.x, below = own.bounds.center.y < other.bounds.center.y;
-                    if (x < y) { body.transform.position += new Vector3(toLeft ? -x : x, 0, 0); body.velocity.x = 0; }
-                    else { body.transform.position += new Vector3(0, below ? -y : y, 0); body.velocity.y = 0; }
+                    if (x < y) { body.transform.position += new Vector3(a.center.x < b.center.x ? -x : x, 0, 0); body.velocity.x = 0; }
+                    else { body.transform.position += new Vector3(0, a.center.y < b.center.y ? -y : y, 0); body.velocity.y = 0; }
                 }
             }
             // A trigger pair overlaps; a solid pair also when it touches, as a body resting on it does.
