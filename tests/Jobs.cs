@@ -205,7 +205,7 @@ public class Jobs
     }
 
     [Fact]
-    public void SwitchingGravityBy90AndBackRepairsTheEdges()
+    public void SwitchingGravityBy90AndMinus90RepairsTheEdges()
     {
         var gm = Level2();
         gm.SwitchGravity(90);
@@ -214,6 +214,8 @@ public class Jobs
         gm.SwitchGravity(-90);
         Assert.Equal(270, gm.room.transform.localEulerAngles.z);
         Assert.Equal(new[] { "Left blue", "Right blue", "Top orange", "Down orange" }, Edges(gm));
+        gm.SwitchGravity(-90);
+        Assert.Equal(new[] { "Down blue", "Top blue", "Left orange", "Right orange" }, Edges(gm));
     }
 
     [Fact]

@@ -139,7 +139,7 @@ public class GameManager : MonoBehaviour
         {
             GameObject bottom = Loops[Loops.Count-1];
 
-            if ((Loops[2].name == "Right" || Loops[3].name == "Left") && (Loops[2].name == "Right" || Loops[3].name == "Left") || (Loops[2].name == "Down" || Loops[3].name == "Top") && (Loops[2].name == "Down" || Loops[3].name == "Top"))
+            if ((Loops[2].name == "Right" || Loops[2].name == "Left") && (Loops[3].name == "Right" || Loops[3].name == "Left") || (Loops[2].name == "Down" || Loops[2].name == "Top") && (Loops[3].name == "Down" || Loops[3].name == "Top"))
             {
                 GameObject swap = Loops[2];
                 Loops.Remove(swap);
