@@ -5,7 +5,7 @@ using TMPro;
 
 public class GameManager : MonoBehaviour
 {
-    [HeaderAttribute("Looping")]
+    [Header("Looping")]
     //Note that the werld loops effectively as up movement will wrap to bottom, right moevement wraps to leeft etc.
     public List<GameObject> Loops = new List<GameObject>();
 
@@ -20,7 +20,7 @@ public class GameManager : MonoBehaviour
     [SerializeField]
     private LayerMask jumpLayer;
 
-    [HeaderAttribute("Level")]
+    [Header("Level")]
     public List<GameObject> levelList;
     private GameObject activeLevel;
     public GameObject playerObject;
@@ -31,7 +31,7 @@ public class GameManager : MonoBehaviour
 
     //UI
 
-    [HeaderAttribute("UI")]
+    [Header("UI")]
     public GameObject IngameUI;
     public GameObject LevelCompleteUI;
     public TextMeshProUGUI levelUI;
@@ -55,7 +55,7 @@ public class GameManager : MonoBehaviour
         {
             
             time += Time.deltaTime;
-            timer.text = ((Mathf.Round(time*100)/100)).ToString();
+            timer.text = (Mathf.Round(time*100)/100).ToString();
         }
     }
 
@@ -69,8 +69,8 @@ public class GameManager : MonoBehaviour
         GameObject first = Loops.Find(obj => obj.name == FirstSwap);
         GameObject second = Loops.Find(obj => obj.name == SecondSwap);
 
-        int fIndex = Loops.FindIndex(obj => obj.gameObject.name == FirstSwap);
-        int sIndex = Loops.FindIndex(obj => obj.gameObject.name == SecondSwap);
+        int fIndex = Loops.FindIndex(obj => obj.name == FirstSwap);
+        int sIndex = Loops.FindIndex(obj => obj.name == SecondSwap);
         Loops[sIndex] = first;
         Loops[fIndex] = second;
 
@@ -116,7 +116,7 @@ public class GameManager : MonoBehaviour
             LevelCompleteUI.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = "Game Completed!";
             LevelCompleteUI.transform.GetChild(2).gameObject.SetActive(false);
             LevelCompleteUI.transform.GetChild(1).gameObject.SetActive(true);
-            LevelCompleteUI.transform.GetChild(1).gameObject.GetComponent<TextMeshProUGUI>().text = "Final Time: " + ((Mathf.Round(time*100)/100)).ToString();
+            LevelCompleteUI.transform.GetChild(1).gameObject.GetComponent<TextMeshProUGUI>().text = "Final Time: " + (Mathf.Round(time*100)/100).ToString();
 
         }
 
@@ -242,7 +242,7 @@ public class GameManager : MonoBehaviour
 
         //Find the opposite of the collided object.
         
-        GameObject collider = Loops.Find(obj => obj.gameObject.name != collidedObject.name && collidedObject.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().color == obj.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().color);
+        GameObject collider = Loops.Find(obj => obj.name != collidedObject.name && collidedObject.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().color == obj.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().color);
         //Calculate where the player needs to spawn
         //Teleport the player using transform. No movement stuff.
         
@@ -375,7 +375,7 @@ public class GameManager : MonoBehaviour
         {
             return Vector2.left;
         }
-        return Vector3.zero;
+        return Vector2.zero;
     }
 
     private Vector2 GetSpawnPos(GameObject loop, GameObject player)
