@@ -242,7 +242,7 @@ public class GameManager : MonoBehaviour
 
         //Find the opposite of the collided object.
         
-        GameObject collider = Loops.Find(obj => obj.name != collidedObject.name && collidedObject.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().color == obj.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().color);
+        GameObject exit = Loops.Find(obj => obj.name != collidedObject.name && collidedObject.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().color == obj.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().color);
         //Calculate where the player needs to spawn
         //Teleport the player using transform. No movement stuff.
         
@@ -250,7 +250,7 @@ public class GameManager : MonoBehaviour
         //Get the spawn position of the new loop.
         
 
-        Vector2 spawnPosition = GetSpawnPos(collider, Player);
+        Vector2 spawnPosition = GetSpawnPos(exit, Player);
 
         float addVal;
         
@@ -265,7 +265,7 @@ public class GameManager : MonoBehaviour
         switch (collidedObject.name)
         {
             case "Left":
-                switch (collider.name)
+                switch (exit.name)
                 {
                     case "Right": spawnPosition.y = spawnPosition.y + addVal; break;
                     case "Top": spawnPosition.x = spawnPosition.x - addVal; break;
@@ -273,7 +273,7 @@ public class GameManager : MonoBehaviour
                 }
                 break;
             case "Right":
-            switch (collider.name)
+            switch (exit.name)
                 {
                     case "Left": spawnPosition.y = spawnPosition.y + addVal; break;
                     case "Top": spawnPosition.x = spawnPosition.x + addVal; break;
@@ -281,7 +281,7 @@ public class GameManager : MonoBehaviour
                 }
             break;
             case "Top":
-                switch (collider.name)
+                switch (exit.name)
                 {
                     case "Right": spawnPosition.y = spawnPosition.y  + addVal; break;
                     case "Left": spawnPosition.y = spawnPosition.y - addVal; break;
@@ -289,7 +289,7 @@ public class GameManager : MonoBehaviour
                 }
             break;
             case "Down":
-            switch (collider.name)
+            switch (exit.name)
                 {
                     case "Right": spawnPosition.y = spawnPosition.y - addVal; break;
                     case "Top": spawnPosition.x = spawnPosition.x + addVal; break;
@@ -309,7 +309,7 @@ public class GameManager : MonoBehaviour
             Player.transform.position = spawnPosition;
             isTeleporting = true;
             Player.GetComponent<Collider2D>().enabled = true;
-            ApplyVelocity(collidedObject, collider, Player);
+            ApplyVelocity(collidedObject, exit, Player);
         }
     }
 
