@@ -5,7 +5,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test loads the example's scenes, clicks and holds keys as a player would, and reads the game's own objects.
-public class Jobs
+public class GameTests
 {
     static GameManager Play()
     {
